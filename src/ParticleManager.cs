@@ -242,10 +242,12 @@ public class ParticleManager : MonoBehaviour
                         {
                             // Loops over each of the three columns, checking whether that column
                             // also holds a vertical triple ending at row j.
+                            bool columnMatched = false;
                             for (int k = 0; k < 3; k++)
                             {
                                 if (grid[i+k][j].type == grid[i+k][j-1].type &&grid[i+k][j].type == grid[i+k][j-2].type)
                                 {
+                                    columnMatched = true;
                                     particleList.Remove(grid[i][j]);
                                     particleList.Remove(grid[i + 1][j]);
                                     particleList.Remove(grid[i + 2][j]);
@@ -260,8 +262,8 @@ public class ParticleManager : MonoBehaviour
                                     Destroy(grid[i + k][j-1].gameObject);
                                     Destroy(grid[i + k][j-2].gameObject);
 
-                                    // The combined row-and-column case subtracts 20 points.
-                                    Scores -= 20f;
+                                    // The combined row-and-column case adds 20 points.
+                                    Scores += 20f;
                                     RGB += 1;
                                     if (grid[i + k][j].type == 1)
                                     {
@@ -276,10 +278,10 @@ public class ParticleManager : MonoBehaviour
                                         B += 1;
                                     }
                                 }
-                                else
+                                else if (k == 2 && !columnMatched)
                                 {
-                                    // The same three row pieces can be removed and scored again on
-                                    // later k passes.
+                                    // A row with no matching column under it scores once, after
+                                    // its last column is checked.
                                     particleList.Remove(grid[i][j]);
                                     particleList.Remove(grid[i + 1][j]);
                                     particleList.Remove(grid[i + 2][j]);
