@@ -37,7 +37,7 @@ namespace UnityEngine
         internal static void Enter(GameObject[] entering)
         {
             objects.AddRange(entering);
-            foreach (MonoBehaviour behaviour in entering.SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList())
+            foreach (MonoBehaviour behaviour in Behaviours(entering))
             {
                 Send(behaviour, "Awake");
             }
@@ -46,17 +46,17 @@ namespace UnityEngine
         public static void Frame(params KeyCode[] held)
         {
             Input.Hold(held);
-            foreach (MonoBehaviour behaviour in Behaviours().Where(b => !b.started))
+            foreach (MonoBehaviour behaviour in Behaviours(objects).Where(b => !b.started))
             {
                 behaviour.started = true;
                 Send(behaviour, "Start");
             }
-            foreach (MonoBehaviour behaviour in Behaviours())
+            foreach (MonoBehaviour behaviour in Behaviours(objects))
             {
                 Send(behaviour, "FixedUpdate");
             }
             ContactStep();
-            foreach (MonoBehaviour behaviour in Behaviours())
+            foreach (MonoBehaviour behaviour in Behaviours(objects))
             {
                 Send(behaviour, "Update");
             }
@@ -65,7 +65,7 @@ namespace UnityEngine
             frameCount++;
         }
 
-        static List<MonoBehaviour> Behaviours() => objects.SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
+        static List<MonoBehaviour> Behaviours(IEnumerable<GameObject> of) => of.SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
 
         // Messages are found by name, private ones too; an exception is logged and the frame goes on.
         static void Send(MonoBehaviour behaviour, string message, params object[] args)
@@ -124,7 +124,7 @@ namespace UnityEngine
         static void Collide(GameObject self, GameObject other)
         {
             Collision2D collision = new Collision2D { gameObject = other };
-            foreach (MonoBehaviour behaviour in self.components.OfType<MonoBehaviour>().ToList())
+            foreach (MonoBehaviour behaviour in Behaviours(new[] { self }))
             {
                 Send(behaviour, "OnCollisionEnter2D", collision);
             }
