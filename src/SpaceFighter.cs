@@ -53,7 +53,7 @@ public class SpaceFighter : MonoBehaviour
             }
             // These limits lie 0.1 inside the movement limits, so the ship stops drifting just
             // before it reaches an edge.
-            if (transform.position.x < 0.6f || transform.position.x > 7.4f || transform.position.y > 13.4f || transform.position.y < 10.4f)
+            if (transform.position.x < 0.6f || transform.position.x > 7.4f || transform.position.y > 13.4f || transform.position.y < 10.6f)
             {
                 rigidBody.velocity = new Vector2(0, 0);
             }
@@ -77,7 +77,7 @@ public class SpaceFighter : MonoBehaviour
             }
             else if (collision.gameObject.tag == "Particle" && Round(collision.gameObject.transform.position.x) == 8 && collision.gameObject.transform.position.y < transform.position.y)
             {
-                rigidBody.transform.position = new Vector2(rigidBody.transform.position.x + 0.1f, rigidBody.transform.position.y + 0.1f);
+                rigidBody.transform.position = new Vector2(rigidBody.transform.position.x - 0.1f, rigidBody.transform.position.y + 0.1f);
             }
             else if (collision.gameObject.tag == "Particle" && Round(collision.gameObject.transform.position.x) == 8 && collision.gameObject.transform.position.y > transform.position.y)
             {

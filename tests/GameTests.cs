@@ -207,6 +207,13 @@ public class GameTests
         Assert.Equal(8, red.transform.position.x);
         Frames(10);
         Assert.True(red.transform.position.y < 12);
+
+        // A piece in the right lane touching the fighter from below nudges it off the wall.
+        Play();
+        Frames(20, KeyCode.RightArrow);
+        Place(0, 8, 10.5f);
+        Frames(1);
+        Assert.Equal(7.5f, Fighter.x, 3);
     }
 
     [Fact]
