@@ -32,12 +32,12 @@ public class Green : ParticleParent
             rigidBody.freezeRotation = true;
             //to avoid physical collisions that triggered by user's controlling both vertically and horizontally
             //if SF is close to green particles left or right, they do not move away from the lines
-            float bluex = rigidBody.transform.position.x;
-            float bluey = rigidBody.transform.position.y;
+            float greenx = rigidBody.transform.position.x;
+            float greeny = rigidBody.transform.position.y;
             float SFx = SpaceFighter.instance.transform.position.x;
             float SFy = SpaceFighter.instance.transform.position.y;
-            float xx = bluex - SFx;
-            float yy = bluey - SFy;
+            float xx = greenx - SFx;
+            float yy = greeny - SFy;
             // Distance to the fighter. Over 2.6 the particle falls at a constant speed; within it,
             // the particle stops unless it is touching the fighter.
             float length = (float)Math.Sqrt(xx * xx + yy * yy);
